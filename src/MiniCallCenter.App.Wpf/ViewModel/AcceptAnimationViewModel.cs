@@ -1,0 +1,28 @@
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+using Splat;
+
+namespace MiniCallCenter.App.Wpf.ViewModel
+{
+    public class AcceptAnimationViewModel : ReactiveObject, IRoutableViewModel
+    {
+        /// <summary>
+        /// Написание анимации принятия заказа
+        /// </summary>
+        /// <param name="screen">ViewModel того, кто открывает данную анимацию</param>
+        /// <param name="orderNumber">Номер заказа</param>
+        /// <param name="actualHeight">Высота заказа. Необходима, что бы анимация покрыла его целиком</param>
+        public AcceptAnimationViewModel(IScreen screen, int orderNumber, double actualHeight)
+        {
+            HostScreen = screen;
+            Height = actualHeight;
+            OrderNumber = string.Format(MiniCallCenter.App.Wpf.Resource.Localization.Widget.AcceptAnimationText, orderNumber);;
+        }
+
+        [Reactive] public string OrderNumber { get; set; }
+
+        [Reactive] public double Height { get; set; }
+        public string UrlPathSegment { get; } = "/acceptAnimation";
+        public IScreen HostScreen { get; }
+    }
+}
