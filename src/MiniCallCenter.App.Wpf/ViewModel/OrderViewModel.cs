@@ -1,7 +1,7 @@
 using DynamicData.Binding;
 using MiniCallCenter.App.Wpf.Helpers;
 using MiniCallCenter.App.Wpf.Interface;
-using MiniCallCenter.App.Wpf.Resource;
+using Localization = MiniCallCenter.App.Wpf.Resource.Localization;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using System;
