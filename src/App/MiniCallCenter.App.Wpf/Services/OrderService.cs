@@ -254,7 +254,7 @@ namespace MiniCallCenter.App.Wpf.Services
             _orders.AddOrUpdate(_operationService.GetDeliveryOrders(false).CastToListOrderWidget(_logger, _configurationService));
             RxOrderHelper.ChangeOrder.Subscribe(ChangeOrder).DisposeWith(_disposable);
             PluginContext.Notifications.DeliveryOrderChanged.Subscribe(IikoDeliveryOrder).DisposeWith(_disposable);
-            Observable.Interval(TimeSpan.FromSeconds(20), Scheduler.Default).Subscribe(_ => { UpdateOrder(); });
+            Observable.Interval(TimeSpan.FromSeconds(20), Scheduler.Default).Subscribe(_ => { UpdateOrder(); }).DisposeWith(_disposable);
         }
 
         private void UpdateOrder()
