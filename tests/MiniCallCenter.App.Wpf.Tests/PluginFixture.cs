@@ -2,9 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Media;
+using System.Reflection;
 using System.Threading;
 using DynamicData;
+using MiniCallCenter.App.Wpf.Helpers;
 using MiniCallCenter.App.Wpf.Interface;
+using MiniCallCenter.App.Wpf.Model;
+using MiniCallCenter.App.Wpf.ViewModel;
+using Newtonsoft.Json;
 using Plugin.Extension;
 using Resto.Front.Api.Data.Payments;
 using Resto.Front.Api.InMemory;
@@ -19,10 +25,12 @@ namespace MiniCallCenter.App.Wpf.Tests
     /// </summary>
     public sealed class PluginFixture : IDisposable
     {
-        public PluginFixture(Action<InMemoryHost> setup = null)
+        public PluginFixture(Action<InMemoryHost> setup = null, PluginSettingsDto settings = null)
         {
             ConfigsDirectory = Path.Combine(Path.GetTempPath(), "MiniCallCenter.Tests." + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(ConfigsDirectory);
+            if (settings != null)
+                File.WriteAllText(Path.Combine(ConfigsDirectory, "config.json"), JsonConvert.SerializeObject(settings));
             Host = new InMemoryHost(ConfigsDirectory);
             Host.AddCancelCause("Удаление данных");
             setup?.Invoke(Host);
@@ -57,6 +65,27 @@ namespace MiniCallCenter.App.Wpf.Tests
             while (!condition() && DateTime.Now < until)
                 Thread.Sleep(50);
             Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The sounds that SoundNotificationHelper plays from now on.
+        /// </summary>
+        public static List<string> Sounds()
+        {
+            var player = (SoundPlayer)typeof(SoundNotificationHelper).GetField("Player", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var sounds = new List<string>();
+            player.SoundLocation = string.Empty;
+            player.SoundLocationChanged += (_, _) => sounds.Add(Path.GetFileName(player.SoundLocation));
+            return sounds;
+        }
+
+        /// <summary>
+        /// The card that the widget shows for the order, and the order screen it opens on.
+        /// </summary>
+        public (CardViewModel Card, OrderViewModel Order) Card(int number)
+        {
+            var card = new CardViewModel { Order = Orders().Single(o => o.OrderNumber == number) };
+            return (card, Assert.IsType<OrderViewModel>(card.Router.NavigationStack.Last()));
         }
 
         public void Dispose() => Plugin.Dispose();

@@ -46,7 +46,8 @@ namespace MiniCallCenter.App.Wpf.Services
                 { OrderChangeTypeEnum.Confirm, Confirm },
                 { OrderChangeTypeEnum.Cancel, Cancel },
                 { OrderChangeTypeEnum.ToSettingInfo, ToSettingInfo },
-                { OrderChangeTypeEnum.HasProblem, SetProblem }
+                { OrderChangeTypeEnum.HasProblem, SetProblem },
+                { OrderChangeTypeEnum.BackofficeCancel, Cancel }
             };
             _operationService = operationService;
             _logger = logger;
@@ -266,8 +267,14 @@ namespace MiniCallCenter.App.Wpf.Services
                 if ((item.Status == DeliveryOrderStatus.Pending) && (item.ExpectedDeliverTime.Date != now.Date))
                     continue;
 
-                item.Duration = item.Duration.Add(TimeSpan.FromSeconds(-10)) is TimeSpan result && result.Ticks > 0 ? result : TimeSpan.Zero;
+                var previousStatus = item.Status;
+                item.Duration = item.Duration.Add(TimeSpan.FromSeconds(-20)) is TimeSpan result && result.Ticks > 0 ? result : TimeSpan.Zero;
                 item.Status = item.Duration == TimeSpan.Zero ? DeliveryOrderStatus.Overdue : item.ChangeOrderStatus(_configurationService.GetPluginSettings().MinutesToChangeStatus, now).Status;
+                if (item.Status != previousStatus && _configurationService.GetPluginSettings().IsEnableSoundNotification)
+                {
+                    if (item.Status == DeliveryOrderStatus.Pending) SoundNotificationHelper.Pending();
+                    if (item.Status == DeliveryOrderStatus.Overdue) SoundNotificationHelper.Overdue();
+                }
                 _orders.AddOrUpdate(item);
                 RxOrderHelper.UpdateOrderModel.OnNext(item);
             }
@@ -279,6 +286,7 @@ namespace MiniCallCenter.App.Wpf.Services
             if (eventArgs.EventType.Equals(EntityEventType.Created) && !_orders.Items.Any(q => q.OrderId.Equals(eventArgs.Entity.Id)))
             {
                 _orders.AddOrUpdate(eventArgs.Entity.CastToOrderWidget(_configurationService.GetPluginSettings()));
+                if (_configurationService.GetPluginSettings().IsEnableSoundNotification) SoundNotificationHelper.New();
                 SendCountInfo();
             }
 
