@@ -88,6 +88,10 @@ namespace MiniCallCenter.App.Wpf.Tests
             return (card, Assert.IsType<OrderViewModel>(card.Router.NavigationStack.Last()));
         }
 
-        public void Dispose() => Plugin.Dispose();
+        public void Dispose()
+        {
+            Plugin.Dispose();
+            Directory.Delete(ConfigsDirectory, true);
+        }
     }
 }
