@@ -285,8 +285,9 @@ namespace MiniCallCenter.App.Wpf.Services
         {
             if (eventArgs.EventType.Equals(EntityEventType.Created) && !_orders.Items.Any(q => q.OrderId.Equals(eventArgs.Entity.Id)))
             {
-                _orders.AddOrUpdate(eventArgs.Entity.CastToOrderWidget(_configurationService.GetPluginSettings()));
-                if (_configurationService.GetPluginSettings().IsEnableSoundNotification) SoundNotificationHelper.New();
+                var settings = _configurationService.GetPluginSettings();
+                _orders.AddOrUpdate(eventArgs.Entity.CastToOrderWidget(settings));
+                if (settings.IsEnableSoundNotification) SoundNotificationHelper.New();
                 SendCountInfo();
             }
 
