@@ -88,7 +88,7 @@ namespace MiniCallCenter.App.Wpf.Services
             catch (Exception x)
             {
                 _logger?.Error(x, x.Message);
-                return _cancelCauses.Items.FirstOrDefault();
+                throw;
             }
         }
 
@@ -126,6 +126,7 @@ namespace MiniCallCenter.App.Wpf.Services
 
         public void Dispose()
         {
+            _disposable.Dispose();
             _cancelCauses?.Dispose();
         }
     }

@@ -33,7 +33,8 @@ namespace MiniCallCenter.App.Wpf.Services
             {
                 if (File.Exists(_configPath))
                 {
-                    var desSettings = JsonConvert.DeserializeObject<PluginSettingsDto>(File.ReadAllText(_configPath));
+                    var desSettings = JsonConvert.DeserializeObject<PluginSettingsDto>(File.ReadAllText(_configPath))
+                        ?? throw new FileLoadException("Plugin settings file is empty", _configPath);
                     Settings.OnNext(desSettings);
 
                     return desSettings;

@@ -60,6 +60,7 @@ namespace MiniCallCenter.App.Wpf.Tests
             using var fixture = new PluginFixture(host => delivery = PartlyPrinted(host));
             var refused = fixture.Host.AddCancelCause("Клиент отказался");
             var causes = OpenCauses(fixture.Card(1).Order);
+            Assert.Equal(1, causes.OrderNumber);
             Assert.Equal(new[] { "Удаление данных", "Клиент отказался", "Отсутствие блюд" }, causes.DeliveryCancelCauses.Select(c => c.Name));
             var comment = OpenCause<CauseCommentViewModel>(causes, "Клиент отказался");
 
@@ -132,6 +133,7 @@ namespace MiniCallCenter.App.Wpf.Tests
             Assert.Equal((true, "Заказ оплачен: отмена из виджета невозможна, нужна проверка менеджера"), (delivery.HasProblem, delivery.ProblemComment));
             Assert.Null(delivery.CancelCause);
             Assert.Same(order, order.HostScreen.Router.NavigationStack.Last());
+            Assert.True(order.NavigateToCauseCancelCommand.CanExecute(null));
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace MiniCallCenter.App.Wpf.ViewModel
             UrlPathSegment = $"/Cause?{order.OrderId}";
             HostScreen = screen;
             Height = actualHeight;
+            OrderNumber = order.OrderNumber;
 
             this.WhenAnyValue(x => x.OrderNumber)
                 .Where(q => q != default)

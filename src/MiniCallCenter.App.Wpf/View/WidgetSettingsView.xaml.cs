@@ -31,8 +31,8 @@ namespace MiniCallCenter.App.Wpf.View
         #region Ctors
         WidgetSettingsViewModel IViewFor<WidgetSettingsViewModel>.ViewModel
         {
-            get => (WidgetSettingsViewModel)GetValue(ViewModelProperty);
-            set => SetValue(ViewModelProperty, value);
+            get => ViewModel;
+            set => ViewModel = value;
         }
         public WidgetSettingsView(IViewManager viewManager)
         {

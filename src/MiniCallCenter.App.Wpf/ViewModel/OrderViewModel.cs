@@ -124,7 +124,7 @@ namespace MiniCallCenter.App.Wpf.ViewModel
                         }
                     });
 
-                    return HostScreen.Router.CurrentViewModel;
+                    return HostScreen.Router.CurrentViewModel.Take(1);
                 });
 
             _addTimeTransfer = ReactiveCommand.Create(() =>

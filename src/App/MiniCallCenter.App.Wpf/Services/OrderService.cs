@@ -139,10 +139,10 @@ namespace MiniCallCenter.App.Wpf.Services
                             ?? throw new ArgumentNullException("toCancelOrder", $"Failed to get order #{order.OrderNumber}");
 
                         var cause = PluginContext.Operations.GetDeliveryCancelCauseById(changeinfo.CauseId)
-                            ?? throw new ArgumentException("cause", $"Failed to get cancellation reason for order #{order.OrderNumber}");
+                            ?? throw new ArgumentException($"Failed to get cancellation reason for order #{order.OrderNumber}", "cause");
 
                         if (string.IsNullOrEmpty(changeinfo.CauseComment))
-                            changeinfo.CauseComment ??= "unknown cause comment";
+                            changeinfo.CauseComment = "unknown cause comment";
 
                         var orderItems = toCancelOrder.Items.Where(q => q.PrintTime.HasValue && !q.Deleted).ToList();
 
@@ -205,7 +205,7 @@ namespace MiniCallCenter.App.Wpf.Services
                 });
             });
 
-            Observable.Start(() =>
+            var confirmed = Observable.Start(() =>
             {
                 try
                 {
@@ -228,6 +228,7 @@ namespace MiniCallCenter.App.Wpf.Services
             Observable.Start(() =>
             {
                 Thread.Sleep(TimeSpan.FromSeconds(10));
+                confirmed.Wait();
                 _orders.Remove(order);
             });
 

@@ -76,7 +76,7 @@ namespace MiniCallCenter.App.Wpf.Services
                 });
                 IsActivated = status;
             }
-            else
+            else if (!status)
             {
                 Application.Current?.Dispatcher.Invoke(() =>
                 {
@@ -107,6 +107,7 @@ namespace MiniCallCenter.App.Wpf.Services
         {
             Stop();
             _disposable?.Dispose();
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -20,11 +20,13 @@ public partial class CauseCommentView : IViewFor<CauseCommentViewModel>
             this.Bind(ViewModel, vm => vm.OrderNumber, v => v.OrderNumber.Text).DisposeWith(d);
             this.Bind(ViewModel, vm => vm.CauseComment, v => v.CauseComment.Text).DisposeWith(d);
             
-            CauseComment.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(
+            var inputComment = new MouseButtonEventHandler(
                 delegate(object s, MouseButtonEventArgs e)
                 {
                     ViewModel.InputComment();
-                }), true);
+                });
+            CauseComment.AddHandler(UIElement.MouseLeftButtonDownEvent, inputComment, true);
+            Disposable.Create(() => CauseComment.RemoveHandler(UIElement.MouseLeftButtonDownEvent, inputComment)).DisposeWith(d);
         });
     }
 

@@ -33,7 +33,7 @@ namespace MiniCallCenter.App.Wpf.Helpers
                 {
                     if (CountChar != 0)
                     {
-                        if (Text.Length >= CountChar)
+                        if (Text.Length > CountChar)
                         {
                             Text = Text.Substring(0, CountChar) + "...";
                         }

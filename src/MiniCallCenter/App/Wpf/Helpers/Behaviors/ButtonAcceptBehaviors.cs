@@ -58,7 +58,7 @@ namespace MiniCallCenter.App.Wpf.Helpers.Behaviors
 
         private void Update()
         {
-            if (Status is null || TimeTransfer is null)
+            if (AssociatedObject is null || Status is null || TimeTransfer is null)
             {
                 return;
             }

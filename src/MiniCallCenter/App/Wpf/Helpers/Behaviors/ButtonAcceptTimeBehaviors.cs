@@ -67,7 +67,7 @@ namespace MiniCallCenter.App.Wpf.Helpers.Behaviors
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
-            if (e.Property == TimeTransferProperty && e.NewValue is not null)
+            if ((e.Property == TimeTransferProperty || e.Property == ExpectedTimeProperty) && e.NewValue is not null && AssociatedObject is not null)
             {
                 AssociatedObject.Text = (TimeTransfer?.TotalSeconds != 0 ?
                     ExpectedTime?.Add(TimeTransfer!.Value) :

@@ -14,7 +14,7 @@ namespace MiniCallCenter.App.Wpf.Helpers.Behaviors
         {
             if (AssociatedObject.Text is { } value)
             {
-                AssociatedObject.Text = value.ToUpper();
+                AssociatedObject.SetCurrentValue(TextBlock.TextProperty, value.ToUpper());
             }
 
             base.OnAttached();
