@@ -25,7 +25,7 @@ namespace MiniCallCenter.App.Wpf.ViewModel
                 .Where(q => q != null)
                 .Subscribe((order) =>
                 {
-                    Router.Navigate.Execute(new OrderViewModel(this, order));
+                    Router.Navigate.Execute(new OrderViewModel(this, order)).Subscribe();
                 });
 
             RxOrderHelper
@@ -41,7 +41,7 @@ namespace MiniCallCenter.App.Wpf.ViewModel
 #pragma warning restore S1125 // Boolean literals should not be redundant
                     )
                         return;
-                    Router.NavigateAndReset.Execute(Router.NavigationStack[0]);
+                    Router.NavigateAndReset.Execute(Router.NavigationStack[0]).Subscribe();
                 })
                 .DisposeWith(_disposables);
         }

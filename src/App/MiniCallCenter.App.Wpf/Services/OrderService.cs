@@ -68,7 +68,7 @@ namespace MiniCallCenter.App.Wpf.Services
             {
                 Observable.Start(() =>
                 {
-                    Application.Current?.Dispatcher.Invoke(() => { screen.Router.Navigate.Execute(new WarningAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl)); });
+                    Application.Current?.Dispatcher.Invoke(() => { screen.Router.Navigate.Execute(new WarningAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl)).Subscribe(); });
                 });
 
                 Observable.Start(() =>
@@ -107,7 +107,7 @@ namespace MiniCallCenter.App.Wpf.Services
             Application.Current?.Dispatcher.Invoke(() =>
             {
                 RxOrderHelper.NavigateOrder.OnNext(changeinfo.OrderId);
-                screen.Router.Navigate.Execute(new DocumentationLinkViewModel(screen, changeinfo.HeightControl));
+                screen.Router.Navigate.Execute(new DocumentationLinkViewModel(screen, changeinfo.HeightControl)).Subscribe();
             });
         }
 
@@ -127,7 +127,7 @@ namespace MiniCallCenter.App.Wpf.Services
                 {
                     Application.Current?.Dispatcher.Invoke(() =>
                     {
-                        screen.Router.Navigate.Execute(new CancelAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl));
+                        screen.Router.Navigate.Execute(new CancelAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl)).Subscribe();
                     });
                 });
 
@@ -201,7 +201,7 @@ namespace MiniCallCenter.App.Wpf.Services
             {
                 Application.Current?.Dispatcher.Invoke(() =>
                 {
-                    screen.Router.Navigate.Execute(new AcceptAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl));
+                    screen.Router.Navigate.Execute(new AcceptAnimationViewModel(screen, order.OrderNumber, changeinfo.HeightControl)).Subscribe();
                 });
             });
 
